@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Ixvera.IFace.Dmmi;
 using Ixvera.IFace.Dmmiprintererror;
+using Ixvera.Dvcprx.Dmms.PrinterError;
 using KeyValuePair = Ixvera.IFace.Dmmi.KeyValuePair;
 
 // Does the host's part: starts the module, and hands each line of standard input to its server.
@@ -21,7 +22,7 @@ class Program : IErrorClient, IErrorActionMonitor
   }
 
   static int Main() {
-    Ixvera.Dvcprx.Dmms.PrinterError.Pri2Module module = new Ixvera.Dvcprx.Dmms.PrinterError.Pri2Module();
+    Pri2Module module = new Pri2Module();
     module.Init().Wait();
     module.InfraRegister().Wait();
     IErrorServer server = ServerConnector.Server.Get();

@@ -1,4 +1,4 @@
 namespace Ixvera.Dvcprx.Dmms.PrinterError
 {
-  public class Pri2Module : Ixvera.IFace.Pri2.ForwardingModule<Ixvera.Dvcprx.Dmms.PrinterError.Module> { }
+  public class Pri2Module : Ixvera.IFace.Pri2.ForwardingModule<Module> { }
 }

@@ -1,4 +1,5 @@
 using Ixvera.Proglibs.AO;
+using System.Threading.Tasks;
 
 namespace Ixvera.Dvcprx.Dmms.PrinterError
 {
@@ -8,20 +9,20 @@ namespace Ixvera.Dvcprx.Dmms.PrinterError
     PrinterErrorServer mServer;
     State mState;
 
-    public override System.Threading.Tasks.Task Init() {
+    public override Task Init() {
       return mActiveObject.Schedule(() => {
         mState = new State(mActiveObject);
         mServer = new PrinterErrorServer(mActiveObject, mState);
       });
     }
 
-    public override System.Threading.Tasks.Task InfraRegister() {
+    public override Task InfraRegister() {
       return mActiveObject.Schedule(() => {
         mServer.Register();
        });
     }
 
-    public override System.Threading.Tasks.Task Prepare() {
+    public override Task Prepare() {
       return mActiveObject.Schedule(() => {
 
         // notify all interfaces
@@ -31,13 +32,13 @@ namespace Ixvera.Dvcprx.Dmms.PrinterError
       });
     }
 
-    public override System.Threading.Tasks.Task Stop() {
+    public override Task Stop() {
       return mActiveObject.Schedule(() => {
         mState.InnerData.Value.Clients.Clear();
       });
     }
 
-    public override System.Threading.Tasks.Task Terminate() {
+    public override Task Terminate() {
       return mActiveObject.Schedule(() => {
         mServer.Unregister();
       });

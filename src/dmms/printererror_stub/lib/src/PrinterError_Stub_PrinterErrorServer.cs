@@ -8,7 +8,7 @@ namespace Ixvera.Dvcprx.Dmms.PrinterError
   public class PrinterErrorServer : IErrorServer, IServer
   {
     public class TestShims {
-      public static Ixvera.Dvcprx.Dmms.PrinterError.PrinterErrorServer.TestShims Instance = new Ixvera.Dvcprx.Dmms.PrinterError.PrinterErrorServer.TestShims();
+      public static TestShims Instance = new TestShims();
 
       public virtual void Register_DmmiPlugin(IServer server) { ServerConnector.RegisterServer(server); }
       public virtual void Unregister_DmmiPlugin() { ServerConnector.UnregisterServer(); }

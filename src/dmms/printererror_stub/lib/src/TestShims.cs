@@ -4,7 +4,7 @@ namespace Ixvera.Dvcprx.Dmms.PrinterError
 {
   public class TestShims 
   {
-    public static Ixvera.Dvcprx.Dmms.PrinterError.TestShims Instance = new Ixvera.Dvcprx.Dmms.PrinterError.TestShims();
+    public static TestShims Instance = new TestShims();
 
     public virtual IActiveObject CreateActiveObject() { return ActiveObjectFactory.CreateActiveObject(); }
   }
