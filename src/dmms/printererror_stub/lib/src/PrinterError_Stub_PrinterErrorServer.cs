@@ -50,7 +50,7 @@ namespace Ixvera.Dvcprx.Dmms.PrinterError
 
     public void DoAction(string name, List<KeyValuePair> kvps, IErrorActionMonitor monitor) {
       mActiveObject.Schedule(() => {
-        mState.AddAction(monitor, name, kvps);
+        mState.DoAction(monitor, name, kvps);
       });
     }
 

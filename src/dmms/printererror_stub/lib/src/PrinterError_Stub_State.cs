@@ -75,7 +75,7 @@ namespace Ixvera.Dvcprx.Dmms.PrinterError
       }
     }
 
-    internal void AddAction(IErrorActionMonitor monitor, string name, List<KeyValuePair> data) {
+    internal void DoAction(IErrorActionMonitor monitor, string name, List<KeyValuePair> data) {
       Inner stateData = InnerData.Value;
 
       if (name.ToLower().EndsWith("internaltrigger")) {
