@@ -28,7 +28,7 @@ namespace Ixvera.Dvcprx.Dmms.PrinterError
         // notify all interfaces
         mState.InnerData.Value.Prepared = true;
         mState.Notify_ErrorListChanged();
-        mState.Notify_TriggersChanged();
+        mState.Notify_ErrorLocationListChanged();
       });
     }
 

@@ -64,10 +64,10 @@ namespace Ixvera.Dvcprx.Dmms.PrinterError
         }
       }
 
-      Notify_TriggersChanged();
+      Notify_ErrorLocationListChanged();
     }
 
-    internal void Notify_TriggersChanged() {
+    internal void Notify_ErrorLocationListChanged() {
       Inner data = InnerData.Value;
 
       if (data.Prepared) {
@@ -101,7 +101,7 @@ namespace Ixvera.Dvcprx.Dmms.PrinterError
           Dus.Fatal("Badly formatted integer sent by LUI!");
         }
 
-        Notify_TriggersChanged();
+        Notify_ErrorLocationListChanged();
         monitor.Ready(true, new List<KeyValuePair>());
       }
       else {
